@@ -178,13 +178,13 @@ public class PlayerController : MonoBehaviour
         CheckGrounded();
         CalculateCustomGravity();
 
+        ApplyMovement();
+
         // Исполнение отложенного прыжка при первом же контакте с землей
         if (jumpBufferTimer > 0 && isGrounded)
         {
             ExecuteJump();
         }
-
-        ApplyMovement();
         
         // Сборка итоговой скорости в Rigidbody
         rb.linearVelocity = new Vector3(horizontalVelocity.x, verticalVelocity, horizontalVelocity.z);
