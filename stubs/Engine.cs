@@ -93,7 +93,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -108,7 +108,7 @@ namespace UnityEngine
     // The engine host's part: the scene's objects and its frames, 60 a second
     public static class Engine
     {
-        public const float FrameTime = 1f / 60f;
+        const float FrameTime = 1f / 60f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static float fixedTime;
 
