@@ -149,7 +149,7 @@ namespace UnityEngine
             foreach (var behaviour in Behaviours()) Send(behaviour, "OnGUI");
         }
 
-        internal static List<Behaviour> Behaviours() =>
+        static List<Behaviour> Behaviours() =>
             objects.Where(o => o.activeSelf).SelectMany(o => o.Components).OfType<Behaviour>().Where(b => b.enabled).ToList();
 
         internal static void Send(Component component, string message) =>
