@@ -175,6 +175,10 @@ public class PlayerController : MonoBehaviour
 
     void FixedUpdate()
     {
+        // Забираем скорость после столкновений физики: стена гасит горизонталь, потолок — взлёт
+        horizontalVelocity = new Vector3(rb.linearVelocity.x, 0f, rb.linearVelocity.z);
+        verticalVelocity = Mathf.Min(verticalVelocity, rb.linearVelocity.y);
+
         CheckGrounded();
         CalculateCustomGravity();
 

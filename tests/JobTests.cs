@@ -36,6 +36,13 @@ public class JobTests : SceneTest
         Assert.Equal(0f, scene.player.position.y, 2);
         Assert.Equal(1, Count(Run("hold 1 scroll", "hold 15"), "sound: jump"));
         Assert.InRange(scene.player.position.y, 1.2f, 1.5f);
+
+        Run("hold 30", "hold 60 w", "hold 1 w space", "hold 3 w");
+        scene.player.GetComponent<UnityEngine.Rigidbody>().linearVelocity = UnityEngine.Vector3.zero; // as a wall ahead and a ceiling above leave it
+        float y = scene.player.position.y;
+        Run("hold 3 w");
+        Assert.True(Speed() <= 2f, "the wall's stop is kept");
+        Assert.True(scene.player.position.y < y, "the ceiling's stop is kept");
     }
 
     [Fact]
