@@ -1,6 +1,6 @@
 using Xunit;
 
-// The rules and branches that the jobs rest on
+// The rules and branches that the features rest on
 public class RuleTests : SceneTest
 {
     [Theory]

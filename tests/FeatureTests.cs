@@ -1,7 +1,7 @@
 using Xunit;
 
-// One test a job of the player, the settings panel and the pause menu
-public class JobTests : SceneTest
+// One test for each feature of the player, the settings panel and the pause menu
+public class FeatureTests : SceneTest
 {
     [Fact]
     public void MouseTurnsPlayerAndTiltsCamera()
